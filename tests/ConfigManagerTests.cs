@@ -1,0 +1,75 @@
+using System.IO;
+using ConfigSupport;
+using Xunit;
+
+public class ConfigManagerTests
+{
+	static ConfigManager Open(string name)
+	{
+		string path=Path.Combine(Path.GetTempPath(),"ConfigSupport-"+name);
+		File.Delete(path);
+		ConfigManager.Init(path);
+		return ConfigManager.getConfiguration();
+	}
+
+	[Fact]
+	public void OpenLoadsTheNamedFile()
+	{
+		ConfigManager config=Open("open-a");
+		config.AddConfig("open","a");
+		config.Save();
+		Open("open-b").AddConfig("open","b");
+		ConfigManager.Init(Path.Combine(Path.GetTempPath(),"ConfigSupport-open-a"));
+		Assert.Equal("a",ConfigManager.getConfiguration().getConfig("open"));
+	}
+
+	[Fact]
+	public void AddConfigStoresReplacesAndIgnoresNull()
+	{
+		ConfigManager config=Open("add");
+		config.AddConfig("add",1);
+		config.AddConfig("add",2);
+		config.AddConfig("add",null);
+		Assert.Equal(2,config.getConfig("add"));
+	}
+
+	[Fact]
+	public void GetConfigFindsTheTagOrNull()
+	{
+		ConfigManager config=Open("get");
+		config.AddConfig("get-a","a");
+		config.AddConfig("get-b","b");
+		Assert.Equal("b",config.getConfig("get-b"));
+		Assert.Null(config.getConfig("get-none"));
+	}
+
+	[Fact]
+	public void RemoveDropsOnlyThatTag()
+	{
+		ConfigManager config=Open("remove");
+		config.AddConfig("remove-a","a");
+		config.AddConfig("remove-b","b");
+		config.Remove("remove-a");
+		Assert.Null(config.getConfig("remove-a"));
+		Assert.Equal("b",config.getConfig("remove-b"));
+	}
+
+	[Fact]
+	public void SaveWritesWhatTheNextLoadGets()
+	{
+		ConfigManager config=Open("save");
+		config.AddConfig("save","saved");
+		config.Save();
+		config.AddConfig("save","unsaved");
+		Assert.Equal("saved",ConfigManager.getConfiguration().getConfig("save"));
+	}
+
+	[Fact]
+	public void FileThatIsNotSettingsLoadsEmpty()
+	{
+		ConfigManager config=Open("bad");
+		config.AddConfig("bad","kept in memory");
+		File.WriteAllText(Path.Combine(Path.GetTempPath(),"ConfigSupport-bad"),"not settings");
+		Assert.Null(ConfigManager.getConfiguration().getConfig("bad"));
+	}
+}
