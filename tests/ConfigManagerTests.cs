@@ -4,11 +4,15 @@ using Xunit;
 
 public class ConfigManagerTests
 {
+	static string PathOf(string name)
+	{
+		return Path.Combine(Path.GetTempPath(),"ConfigSupport-"+name);
+	}
+
 	static ConfigManager Open(string name)
 	{
-		string path=Path.Combine(Path.GetTempPath(),"ConfigSupport-"+name);
-		File.Delete(path);
-		ConfigManager.Init(path);
+		File.Delete(PathOf(name));
+		ConfigManager.Init(PathOf(name));
 		return ConfigManager.getConfiguration();
 	}
 
@@ -19,7 +23,7 @@ public class ConfigManagerTests
 		config.AddConfig("open","a");
 		config.Save();
 		Open("open-b").AddConfig("open","b");
-		ConfigManager.Init(Path.Combine(Path.GetTempPath(),"ConfigSupport-open-a"));
+		ConfigManager.Init(PathOf("open-a"));
 		Assert.Equal("a",ConfigManager.getConfiguration().getConfig("open"));
 	}
 
@@ -69,7 +73,7 @@ public class ConfigManagerTests
 	{
 		ConfigManager config=Open("bad");
 		config.AddConfig("bad","kept in memory");
-		File.WriteAllText(Path.Combine(Path.GetTempPath(),"ConfigSupport-bad"),"not settings");
+		File.WriteAllText(PathOf("bad"),"not settings");
 		Assert.Null(ConfigManager.getConfiguration().getConfig("bad"));
 	}
 }
