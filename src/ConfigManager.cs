@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
 namespace ConfigSupport
@@ -49,6 +50,8 @@ namespace ConfigSupport
 
 		private static ConfigManager handle=null;
 
+		private bool loaded=false;
+
 		/// <summary>
 		/// Get the ConfigManager
 		/// </summary>
@@ -57,8 +60,10 @@ namespace ConfigSupport
 			if(handle==null)
 				handle=new ConfigManager();
 			 
-			//Load config from file
-			handle.Load(handle._fileconfig);
+			//Load config from file once after Init names it
+			if(!handle.loaded)
+				handle.Load(handle._fileconfig);
+			handle.loaded=true;
 			return handle;
 		}
 
@@ -110,6 +115,7 @@ namespace ConfigSupport
 			{
 				if(stream!=null)				
 				try{stream.Close();}catch{};
+				throw;
 			}
 		}
 
@@ -118,6 +124,7 @@ namespace ConfigSupport
 			if(handle==null)
 				handle=new ConfigManager();
 			handle._fileconfig=fileconfig;
+			handle.loaded=false;
 		}
 
 		protected void Load(string fileConfig)
@@ -128,6 +135,7 @@ namespace ConfigSupport
 			{
 				stream=File.Open(fileConfig,FileMode.Open);
 				BinaryFormatter bFormatter = new BinaryFormatter();
+				bFormatter.Binder=new ConfigBinder();
 				configTable=(List<ConfigValue>)bFormatter.Deserialize(stream);
 				if(configTable==null)
 					configTable=new List<ConfigValue>();
@@ -158,4 +166,17 @@ namespace ConfigSupport
 
 
 	}//eo ConfigManager
+
+	/// <summary>
+	/// Lets a configuration file make only its own table; values stay primitives, strings and their arrays
+	/// </summary>
+	class ConfigBinder:SerializationBinder
+	{
+		public override Type BindToType(string assemblyName,string typeName)
+		{
+			if(typeName==typeof(ConfigValue).FullName) return typeof(ConfigValue);
+			if(typeName.StartsWith("System.Collections.Generic.List`1[[ConfigSupport.ConfigValue,")) return typeof(List<ConfigValue>);
+			throw new SerializationException("Type not allowed in a configuration file: "+typeName);
+		}
+	}
 }

@@ -65,6 +65,8 @@ public class ConfigManagerTests
 		config.AddConfig("save","saved");
 		config.Save();
 		config.AddConfig("save","unsaved");
+		Assert.Equal("unsaved",ConfigManager.getConfiguration().getConfig("save"));
+		ConfigManager.Init(PathOf("save"));
 		Assert.Equal("saved",ConfigManager.getConfiguration().getConfig("save"));
 	}
 
@@ -72,8 +74,13 @@ public class ConfigManagerTests
 	public void FileThatIsNotSettingsLoadsEmpty()
 	{
 		ConfigManager config=Open("bad");
+		config.AddConfig("bad",new System.Version(1,0));
+		config.Save();
+		ConfigManager.Init(PathOf("bad"));
+		Assert.Null(ConfigManager.getConfiguration().getConfig("bad"));
 		config.AddConfig("bad","kept in memory");
 		File.WriteAllText(PathOf("bad"),"not settings");
+		ConfigManager.Init(PathOf("bad"));
 		Assert.Null(ConfigManager.getConfiguration().getConfig("bad"));
 	}
 }
