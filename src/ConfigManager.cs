@@ -73,7 +73,7 @@ namespace ConfigSupport
 			ConfigValue config=null;
 			for(int i=0;i<configTable.Count;i++)
 			{
-				config=(ConfigValue)configTable[i];
+				config=configTable[i];
 				if(config==null) continue;
 				if(config.Tag==tag) break;
 				config=null;
@@ -92,7 +92,7 @@ namespace ConfigSupport
 			ConfigValue config=null;
 			for(int i=0;i<configTable.Count;i++)
 			{
-				config=(ConfigValue)configTable[i];
+				config=configTable[i];
 				if(config==null) continue;
 				if(config.Tag==tag) 
 				{
@@ -154,7 +154,7 @@ namespace ConfigSupport
 			ConfigValue config=null;
 			for(int i=0;i<configTable.Count;i++)
 			{
-				config=(ConfigValue)configTable[i];
+				config=configTable[i];
 				if(config==null) continue;
 				if(config.Tag==tag) 
 				{
